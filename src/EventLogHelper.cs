@@ -52,10 +52,6 @@ namespace Util
         public static void TraceError(string message)
         {
             Console.WriteLine(message);
-
-            // This goes back through WriteToLog with Warning type, which reaches TraceWarning and
-            // not TraceError, so it does not recurse.
-            WriteWarningMessage(message);
         }
         #endregion
         #region  Write
@@ -156,9 +152,6 @@ namespace Util
                             m_log.Warn(log);
                             break;
                         case EventLogEntryType.Error:
-                            // TraceError also writes a Warning entry through WriteToLog, so one
-                            // Error call prints the message twice to the console and leaves a Warn
-                            // entry in the log before the Error entry.
                             TraceError(message);
                             m_log.Error(log);
                             break;

@@ -59,16 +59,16 @@ namespace Util.Tests
             EventLogHelper.WriteInformationMessage("a");
             EventLogHelper.WriteWarningMessage("b");
             EventLogHelper.WriteErrorMessage("c");
-            Assert.Equal(new[] { "INFO", "WARN", "WARN", "ERROR" }.Zip(new[] { "a", "b", "c", "c" },
+            Assert.Equal(new[] { "INFO", "WARN", "ERROR" }.Zip(new[] { "a", "b", "c" },
                 (level, msg) => level + " " + Module + "\r\n" + msg + "\r\n"), Entries());
         }
 
         [Fact]
-        public void WriteErrorMessage_LeavesWarnUnderModuleNameBeforeError()
+        public void WriteErrorMessage_LogsOneErrorEntry_PrintsOnce()
         {
             EventLogHelper.WriteErrorMessage("src", "bad");
-            Assert.Equal(new[] { "WARN " + Module + "\r\nbad\r\n", "ERROR src\r\nbad\r\n" }, Entries());
-            Assert.Equal(new[] { "bad", "bad" }, ConsoleLines());
+            Assert.Equal(new[] { "ERROR src\r\nbad\r\n" }, Entries());
+            Assert.Equal(new[] { "bad" }, ConsoleLines());
         }
 
         [Fact]
@@ -77,7 +77,7 @@ namespace Util.Tests
             Exception inner = new ArgumentException("inner cause");
             Exception ex = Thrown(new InvalidOperationException("outer", inner));
             Assert.Equal(ex.Source + "\r\nouter\r\n", EventLogHelper.LogException(ex));
-            string error = Entries().Last();
+            string error = Entries().Single();
             Assert.StartsWith("ERROR " + ex.Source + "\r\nouter\r\n", error);
             Assert.Contains(ex.StackTrace, error);
             Assert.Contains(ex.TargetSite.ToString(), error);
