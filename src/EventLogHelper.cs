@@ -121,7 +121,7 @@ namespace Util
             // The exception's Source is used as the entry source in place of the module name.
             WriteToLog(ex.Source, errLog.ToString(), EventLogEntryType.Error);
 
-            return errMsg.ToString();
+            return errMsg;
         }
 
         /// <summary>
